@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a music source, which pausing and game over leave playing.
+/// </summary>
+public class Soundtracks : MonoBehaviour {
+
+}
