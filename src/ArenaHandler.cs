@@ -38,6 +38,9 @@ public class ArenaHandler : MonoBehaviour
 
 	void Start ()
 	{
+		// The spawner's Awake has already spawned the player's truck.
+		playerCar = GameObject.FindGameObjectWithTag("Player");
+		SpawnAI();
 		StartCoroutine("CountDown");
 	}
 
