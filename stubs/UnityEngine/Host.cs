@@ -42,6 +42,20 @@ namespace UnityEngine
                             mb.Wake();
         }
 
+        static void Send(string message)
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.started && mb.isActiveAndEnabled)
+                    mb.Call(message);
+        }
+
+        static void Resume(bool endOfFrame)
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.gameObject.activeInHierarchy)
+                    mb.Resume(endOfFrame);
+        }
+
         /// <summary>Host: one frame: Start, a physics step, Update, coroutines, LateUpdate, the frame's end, destroys.</summary>
         public static void Frame()
         {
@@ -56,18 +70,10 @@ namespace UnityEngine
                     mb.Call("Start");
                 }
             Physics.Step();
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.started && mb.isActiveAndEnabled)
-                    mb.Call("Update");
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.gameObject.activeInHierarchy)
-                    mb.Resume(false);
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.started && mb.isActiveAndEnabled)
-                    mb.Call("LateUpdate");
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.gameObject.activeInHierarchy)
-                    mb.Resume(true);
+            Send("Update");
+            Resume(false);
+            Send("LateUpdate");
+            Resume(true);
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
             {
                 destroyQueue.Remove(d);
