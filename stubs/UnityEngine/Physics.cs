@@ -54,7 +54,6 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct RaycastHit
