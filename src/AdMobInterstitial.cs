@@ -31,8 +31,10 @@ public class AdMobInterstitial : MonoBehaviour
 
     public void RequestInterstitial()
     {
-        // Each call creates a new ad and replaces the previous reference, so handlers attach to
-        // the new ad only.
+        // Each call destroys the previous ad and creates a new one, so handlers attach to the new
+        // ad only.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
         interstitial.AdLoaded += HandleInterstitialLoaded;
         interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;

@@ -59,8 +59,7 @@ public class ArenaHandler : MonoBehaviour
 
 		//spawn points for setting AI's random waypoint
 		List<Transform> spawnPoints= new List<Transform>();
-		// Candidates are the player plus every AI, so a car may draw itself. With 3 AI cars, each
-		// picks an index from 0 to 3.
+		// Candidates are the player plus every AI; each car draws from all of them but itself.
 		spawnPoints.Add(playerCar.transform);
 		
 		//loop uses this variable to store spawned obj.
@@ -84,7 +83,8 @@ public class ArenaHandler : MonoBehaviour
 		// Runs after all cars exist, so a car can target one spawned after it.
 		for (int i = 0; i < aiCar.Length; i++)//setting last spawned gameobj waypoint
 		{
-			allAiCars[i].GetComponent<SAICSmartAICar>().waypoint=spawnPoints[Random.Range(0, spawnPoints.Count)];
+			int r = Random.Range(0, spawnPoints.Count - 1);//its own entry, i + 1, is skipped
+			allAiCars[i].GetComponent<SAICSmartAICar>().waypoint=spawnPoints[r <= i ? r : r + 1];
 		}
 
 

@@ -180,6 +180,8 @@ public class MenuHandlerGameplay : MonoBehaviour {
     }
 
     public void MainMenu(){
+        // A pause or game over leaves time frozen; the showroom runs at normal speed.
+        Time.timeScale = 1;
         Application.LoadLevel(0);
     }
 

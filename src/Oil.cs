@@ -20,9 +20,9 @@ public class Oil : MonoBehaviour
     void OnTriggerEnter(Collider col)
     {
 
-        // Any Vehicle-layer collider starts the slide, but it always acts on the Player-tagged
+        // Only the Player-tagged car's Vehicle-layer colliders start the slide, which acts on that
         // car.
-        if (col.gameObject.layer != LayerMask.NameToLayer("Vehicle"))
+        if (col.gameObject.layer != LayerMask.NameToLayer("Vehicle") || col.transform.root.tag != "Player")
         {
             return;
         }

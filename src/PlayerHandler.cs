@@ -617,8 +617,8 @@ public class PlayerHandler : MonoBehaviour
         introCam.GetComponent<Animator>().Play("Anim_Camera_Arena_Win");
 
         // 3.5 scaled seconds is about 2.9 real seconds at time scale 1.2. Toggling the car off and
-        // on afterwards stops every coroutine on it, including CheckBattery and DelayedDisplay,
-        // and Awake does not run again to restart them.
+        // on afterwards stops every coroutine on it, so CheckBattery and DelayedDisplay are
+        // started again, as Awake does not run again.
         yield return new WaitForSeconds(3.5f);
 
         //Make player Rigidbody normal.
@@ -629,6 +629,8 @@ public class PlayerHandler : MonoBehaviour
         
         //Enable player car.
         gameObject.SetActive(true);
+        StartCoroutine("CheckBattery");
+        StartCoroutine("DelayedDisplay");
         
         //Disable intro camera.
         introCam.SetActive(false);

@@ -107,7 +107,7 @@ public class SceneVehicleSpawner : MonoBehaviour
                 TrafficPooling.Instance.Initializing();
                 CoinsPooling.Instance.Initializing();
                 // Acceleration mode ignores mass, so every car gets the same starting push.
-                vehicle.GetComponent<Rigidbody>().AddRelativeForce(vehicle.transform.forward * 250f, ForceMode.Acceleration); 
+                vehicle.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 250f, ForceMode.Acceleration); 
                 vehicle.GetComponent<RCCCarControllerV2>().highwayMode = true;
                 vehicle.AddComponent<PlayerHandler>();
                 carCamera.playerCar = vehicle.transform;

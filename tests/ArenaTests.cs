@@ -11,7 +11,11 @@ public class ArenaTests
     [Fact]
     public void TheIntroNamesTheAICarsThenHandsOverControl()
     {
-        Game.Load("Arena");
+        for (int i = 0; i < 20; i++)
+        {
+            Game.Load("Arena");
+            Assert.All(AI, ai => Assert.NotEqual(ai.transform, ai.waypoint));
+        }
         var arena = Object.FindObjectOfType<ArenaHandler>();
         Assert.Equal(new[] { "Rex", "Vera", "Bolt" }, arena.AIBoardLabels.Select(l => l.text));
         Assert.All(AI, ai => Assert.False(ai.canControl));
@@ -54,5 +58,8 @@ public class ArenaTests
         Scenes.Step("wait:3");
         Assert.False(GameObject.Find("Intro Camera"));
         Assert.True(Game.Player.activeSelf);
+        Game.Run.totalEnergy = 50;
+        Scenes.Step("wait:0.5");
+        Assert.Equal(0.5f, Game.Menu.totalEnergyBar.value, 2);
     }
 }

@@ -22,9 +22,14 @@ public class MenuTests
         Scenes.Step("MenuHandlerGameplay.RestartScene");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(2, PlayerPrefs.GetInt("FreeRoamPlays"));
+        Scenes.Step("MenuHandlerGameplay.OptionsMenu");
         Scenes.Step("MenuHandlerGameplay.MainMenu");
         Assert.Equal(0, Application.loadedLevel);
         Assert.NotNull(ShowroomHandler.Instance);
+        Scenes.Step("wait:1");
+        Scenes.Step("Showroom.positiveCarIndex");
+        Host.Frame();
+        Assert.Equal("Truck2(Clone)", Game.Player.name);
     }
 
     [Fact]

@@ -112,6 +112,14 @@ public class RunTests
     [Fact]
     public void OilSpinsTheTruckAndLowersGripForTwoSeconds()
     {
+        Game.Load("Arena");
+        GameObject ai = Object.FindObjectOfType<SAICSmartAICar>().gameObject;
+        ai.layer = LayerMask.NameToLayer("Vehicle");
+        ai.transform.position = new Vector3(0, 0, 560);
+        Host.Frame();
+        Assert.Equal(0, Game.Player.GetComponent<Rigidbody>().angularVelocity.y);
+        Assert.Equal(1, Stiffness);
+
         Game.Load("Town");
         Game.MoveTo(560);
         Assert.True(Game.Player.GetComponent<Rigidbody>().angularVelocity.y != 0);

@@ -43,5 +43,8 @@ namespace GoogleMobileAds.Api
             AdOpened?.Invoke(this, EventArgs.Empty);
             AdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>Releases the ad; it can no longer be shown.</summary>
+        public void Destroy() { loaded = false; }
     }
 }
