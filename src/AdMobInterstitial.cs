@@ -15,7 +15,7 @@ public class AdMobInterstitial : MonoBehaviour
     /// Static, so it counts ShowInterstitial calls across all instances; it is used only in log
     /// output.
     /// </summary>
-    static int s=0;
+    static int showCount=0;
 
     public static AdMobInterstitial Instance
     {
@@ -64,8 +64,8 @@ public class AdMobInterstitial : MonoBehaviour
     }
     public void ShowInterstitial()
     {
-        s++;
-        Debug.LogError("intShowInterstitial"+s);
+        showCount++;
+        Debug.LogError("intShowInterstitial"+showCount);
         // Shows only an ad that has finished loading; otherwise the call does nothing and is not
         // retried.
         if (interstitial != null)

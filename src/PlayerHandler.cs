@@ -326,7 +326,7 @@ public class PlayerHandler : MonoBehaviour
             //Call display method of magic box.
             col.GetComponent<MagicBox>().DisplayScore(totalCoins);
             
-            //Deactivate magix box.
+            //Deactivate magic box.
             col.gameObject.SetActive(false);
             
             //Call game over corotine with true as player collected magic box.
@@ -599,13 +599,13 @@ public class PlayerHandler : MonoBehaviour
     public IEnumerator GameWin()
     {
         //Get magic box.
-        MagicBox magixBox = FindObjectOfType(typeof(MagicBox)) as MagicBox;
+        MagicBox magicBox = FindObjectOfType(typeof(MagicBox)) as MagicBox;
         
         //Enable intro camera.
         introCam.SetActive(true);
 
         //Call open box method.
-        magixBox.gameObject.SendMessage("AnimateBox");
+        magicBox.gameObject.SendMessage("AnimateBox");
         
         //Make player Rigidbody kinematic.
         playerRigid.isKinematic = true;
