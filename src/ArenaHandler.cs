@@ -77,7 +77,7 @@ public class ArenaHandler : MonoBehaviour
 
 			//add  aı car transform to spawmpoints
 			spawnPoints.Add(go.transform);
-            allAiCars.Add(go.gameObject);
+            allAiCars.Add(go);
 		}
 
 		// Runs after all cars exist, so a car can target one spawned after it.

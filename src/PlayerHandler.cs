@@ -69,8 +69,6 @@ public class PlayerHandler : MonoBehaviour
         // battery pickup can start it again.
         StartCoroutine("CheckBattery");
         StartCoroutine("DelayedDisplay");
-        Light[] light;                                                  //Declare Lights.
-        light = GetComponentsInChildren<Light>();                       //Get lights.
 
         // Reads the spawner's serialized game type, which is already set when AddComponent
         // triggers this Awake.
@@ -93,9 +91,8 @@ public class PlayerHandler : MonoBehaviour
             nearMissClips[i] = HighwayHandler.Instance.nearMissClips[i];
 
         //Near miss points canvas defining.
-        CanvasElements tempCanvas = FindObjectOfType<CanvasElements>();
         // Throws if no CanvasElements is in the scene.
-        canvas = tempCanvas.gameObject;
+        canvas = FindObjectOfType<CanvasElements>().gameObject;
 
         trafficCarsLayer = HighwayHandler.Instance.trafficCarsLayer;
     }
